@@ -6,6 +6,8 @@ using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
 using System.Windows.Forms;
 using Setup.Bootstrapper.Properties;  //Dla klasy zasobów
 
+[assembly: BootstrapperApplication(typeof(Setup.Bootstrapper.CadkonPlusBA))]
+
 namespace Setup.Bootstrapper {
 	/// <summary>
 	/// CadkonPlus Bootstrapper

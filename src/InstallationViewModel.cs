@@ -303,7 +303,7 @@ namespace Setup.Bootstrapper
 				{
 					if (RelatedBundleManager != null)
 					{
-						BundleDetect bundleDetectInfo = RelatedBundleManager.GetHotfixDetectByBundleId(e.BundleId);
+						RelatedBundleManager.CkBundleData bundleDetectInfo = RelatedBundleManager.GetHotfixDetectByBundleId(e.BundleId);
 						if (bundleDetectInfo != null)
 							e.State = RequestState.Absent;
 					}

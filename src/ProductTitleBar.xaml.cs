@@ -3,7 +3,7 @@ using System.Threading;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using CadkonPlusBA;
+using static Setup.Bootstrapper.CadkonPlusBA;
 
 namespace Setup.Bootstrapper
 {

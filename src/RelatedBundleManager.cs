@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Microsoft.Tools.WindowsInstallerXml;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+using BraviRa = Setup.Bootstrapper.CadkonPlusBA;
 
 namespace Setup.Bootstrapper
 {

@@ -6,6 +6,7 @@ using System.Windows;
 using System.Windows.Controls;
 using Microsoft.Tools.WindowsInstallerXml;
 using Microsoft.Tools.WindowsInstallerXml.Bootstrapper;
+using BraviRa = Setup.Bootstrapper.CadkonPlusBA;
 
 namespace Setup.Bootstrapper
 {
