@@ -23,6 +23,7 @@ namespace Setup.Bootstrapper
             viewModel.ViewWindowHandle = new WindowInteropHelper(this).EnsureHandle();
 
             Switcher.pageSwitcher = this;
+            Switcher.ChangeLanguage(Switcher.UserUiLanguage, null);
         }
 
         protected override void OnClosing(CancelEventArgs e)
