@@ -101,8 +101,7 @@ namespace Setup.Bootstrapper {
 			try {
 
 				// With no layout folder on the command line, the current directory is the default.
-				// Only the Full UI lets the user choose a folder and then plan; other display
-				// modes start no plan here.
+				// Only the Full UI lets the user choose another folder before planning.
 				if (string.IsNullOrEmpty(Model.Command.LayoutDirectory)) {
 
 					Model.LayoutDirectory = Directory.GetCurrentDirectory();
@@ -126,6 +125,9 @@ namespace Setup.Bootstrapper {
 								}
 							}
 						}));
+					}
+					else {
+						Plan(Model.Command.Action);
 					}
 
 				}

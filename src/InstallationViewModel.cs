@@ -936,9 +936,9 @@ namespace Setup.Bootstrapper
 		{
 			// softlock enum musi obsahovat modul - pokud nastane v pozdejsi fazi uninstalace nebo zmeny pouze Custom, Upgrade, autoupdate! Detekuji v AllPagesViewModel a Switcher
 			string result = "";
-			if (CadkonPlusBA.MainViewModel.IsCheckedState_CkBasic) result += "B";
-			if (CadkonPlusBA.MainViewModel.IsCheckedState_CkArch) result += "D";
-			if (CadkonPlusBA.MainViewModel.IsCheckedState_CkMep) result += "H";
+			if (IsCheckedState_CkBasic) result += "B";
+			if (IsCheckedState_CkArch) result += "D";
+			if (IsCheckedState_CkMep) result += "H";
 
 			CadkonPlusBA.Model.CkSoftlockModules = result;            
 			
