@@ -241,8 +241,7 @@ namespace Setup.Bootstrapper {
 			catch (Exception x) {
 				this.Engine.Log(LogLevel.Error, "Exception - CadkonPlusBA.Run >> " + x.Message);
 				System.Windows.MessageBox.Show("CadkonPlusBA.Run - Exception >> " + x.Message);
-				// After an exception the exit code is always 0.
-				this.Engine.Quit(0);
+				this.Engine.Quit(x.HResult);
 			}
 		}
 

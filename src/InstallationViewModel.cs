@@ -77,7 +77,7 @@ namespace Setup.Bootstrapper
 			if (RelatedBundleManager != null)
 			{
 				// hledam shodu v nainstalovanych balicich s balicem CkInstall
-				if (e.BundleTag.Contains(""))
+				if (e.BundleTag == "")
 				{
 					if (RelatedBundleManager.CkInstall_Ver6_0_0021.ckVersion == e.Version)
 						RelatedBundleManager.CkInstall_Ver6_0_0021.isDetected = true;

@@ -70,10 +70,9 @@ namespace Setup.Bootstrapper
 
         public void Navigate(UserControl nextPage, object state)
         {
-            // Always uses the area under the title bar, whatever the height. The content is
-            // replaced before the ISwitchable check, so a rejected page stays displayed when the
-            // exception is thrown.
-            this.PageArea.pageContent.Content = nextPage;
+            // The content is replaced before the ISwitchable check, so a rejected page stays
+            // displayed when the exception is thrown.
+            Navigate(nextPage);
 
             var changeable = nextPage as ISwitchable;
             if (changeable != null)
