@@ -641,7 +641,7 @@ namespace Setup.Bootstrapper
 			Timer timerSplashScreen = new Timer(onEndTimeSplashScreen);
 			// Due time 1500 ms with period 0 fires exactly once, so the splash stays up for at
 			// least 1.5 s even if detection finishes sooner.
-			timerSplashScreen.Change(1500, 0);
+			timerSplashScreen.Change(InstallDefine.timeSplashScreen, 0);
 		}
 
 		/// <summary>

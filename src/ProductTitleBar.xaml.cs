@@ -48,7 +48,7 @@ namespace Setup.Bootstrapper
             actionTimer = new System.Threading.Timer(new TimerCallback(onTimeChangeTitleBar));
             // The first swap comes 5000 ms after construction, then every 5000 ms. The field keeps
             // the timer referenced so it is not collected.
-            actionTimer.Change(5000, 5000);
+            actionTimer.Change(InstallDefine.timeChangeTitleBar, InstallDefine.timeChangeTitleBar);
         }
 
 
