@@ -1180,8 +1180,8 @@ namespace Setup.Bootstrapper
 		/// </summary>
 		public string GetTextFromRes(string resourceKey)
 		{
-			string vmenu = Switcher.pageSwitcher.FindResource(resourceKey) as string;
-			return CadkonPlusBA.Model.Engine.FormatString(vmenu);
+			string text = Switcher.pageSwitcher.FindResource(resourceKey) as string;
+			return CadkonPlusBA.Model.Engine.FormatString(text);
 		}
 		#endregion
 

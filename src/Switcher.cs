@@ -284,16 +284,16 @@ namespace Setup.Bootstrapper
         /// since -1 &lt; -1 is false.
         /// </summary>
         public static PageName GetNextPageName(PageName actualPageName) {
-            PageName backPageName = PageName.NoPage;
+            PageName nextPageName = PageName.NoPage;
 
             if ((ActualSequenceOfPages != null)) {
                 int index = ActualSequenceOfPages.IndexOf(actualPageName);
                 if (index < (ActualSequenceOfPages.Count - 1)) {
-                    backPageName = ActualSequenceOfPages[index + 1];
+                    nextPageName = ActualSequenceOfPages[index + 1];
                 }
             }
 
-            return backPageName;
+            return nextPageName;
         }
         
         /// <summary>

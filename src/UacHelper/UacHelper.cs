@@ -48,7 +48,7 @@ namespace UacHelper
             public string szPath;
         }
         [DllImport("user32.dll", SetLastError = false)]
-        public static extern IntPtr DestroyIcon(IntPtr hWnd);
+        public static extern IntPtr DestroyIcon(IntPtr hIcon);
 
         private static BitmapSource GetUacShieldBitmap()
         {
