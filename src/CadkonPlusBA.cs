@@ -207,8 +207,8 @@ namespace Setup.Bootstrapper {
 
 				//3.b) Standardowa
 				
-				if (object.Equals(CadkonPlusBA.Model.Command.Display, Display.Passive) ||
-				    object.Equals(CadkonPlusBA.Model.Command.Display, Display.Full)) {
+				if (CadkonPlusBA.Model.Command.Display == Display.Passive ||
+				    CadkonPlusBA.Model.Command.Display == Display.Full) {
 			        this.Engine.Log(LogLevel.Verbose, "Creating a UI CadkonPlusBA.");
 			        // The UI language is set before the window is constructed so the window uses
 			        // it.

@@ -27,7 +27,7 @@ namespace Setup.Bootstrapper
             Switcher.ChangeLanguage((((ComboBox)sender).SelectedItem as ComboBoxItem).Tag.ToString(), ParentPageWiew);
 
             if (ParentPageWiew != null && ParentPageWiew is ISwitchable)
-                ((ParentPageWiew as ISwitchable)).ChangeLanguage((((ComboBox)sender).SelectedItem as ComboBoxItem).Tag.ToString());
+                (ParentPageWiew as ISwitchable).ChangeLanguage((((ComboBox)sender).SelectedItem as ComboBoxItem).Tag.ToString());
         }
     }
 }

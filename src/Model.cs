@@ -200,9 +200,8 @@ namespace Setup.Bootstrapper {
 		public bool IsSupportedSystem {
 			get {
 				Version minVersion = new Version(6, 0);
-				string os = this.Engine.StringVariables.Contains("VersionNT64") ? CadkonPlusBA.Model.Engine.StringVariables["VersionNT64"] : "0.0.0.0";
-				Version _os = new Version(os);		
-				return _os >= minVersion;
+				string os = this.Engine.StringVariables.Contains("VersionNT64") ? this.Engine.StringVariables["VersionNT64"] : "0.0.0.0";
+				return new Version(os) >= minVersion;
 			}
 		}	
 

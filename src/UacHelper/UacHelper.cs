@@ -90,12 +90,10 @@ namespace UacHelper
         public static bool IsUacEnabled()
         {
             try {
-                {
-                    // Returns null when the key is missing and 0 when the value is missing. A
-                    // non-integer value fails the cast and ends in the catch.
-                    object res = Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Policies\\System", "EnableLUA", 0);
-                    return (res != null) && (0 != (int)res);
-                }
+                // Returns null when the key is missing and 0 when the value is missing. A
+                // non-integer value fails the cast and ends in the catch.
+                object res = Registry.GetValue("HKEY_LOCAL_MACHINE\\SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Policies\\System", "EnableLUA", 0);
+                return (res != null) && (0 != (int)res);
             }
             catch(Exception ex) {
                 MessageBox.Show("IsUacEnabled - Exception >> " + ex.ToString());
